@@ -12,7 +12,10 @@ public class VideoAd : MonoBehaviour
         videoDefault = 0,
         showVideoAd,
         showMopub,
-        DoCallback
+        DoCallback,
+        // walkthrough state
+        showWalkthroughByUrl,
+        showWalkthroughByPlugin
     }
 
     EscapeEngine.GameManager manager;

@@ -125,9 +125,7 @@ namespace EscapeEngine
 		{
 			get
 			{
-				UserPrefs data = (UserPrefs)SettingsSystem.UserSettings.Get(typeof(UserPrefs));
-				return !(data.purchasableItems.FirstOrDefault(item => item.LocalID == PurchaseIDType.RemoveAds)
-					.IsPurchased || data.purchasableItems.FirstOrDefault(item => item.LocalID == PurchaseIDType.AllPacks).IsPurchased);
+				return ((UserPrefs)SettingsSystem.UserSettings.Get(typeof(UserPrefs))).IsAdEnable;
 			}
 			
 			set

@@ -2,8 +2,6 @@ namespace EscapeEngine
 {
     using UnityEngine;
     using System;
-    using EscapeEngine.Utilities;
-    using CustomSerialization;
     using System.IO;
     using System.Xml.Serialization;
 

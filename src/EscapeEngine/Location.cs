@@ -183,7 +183,7 @@ namespace EscapeEngine
         {
             gameAction.Invoke();
         }
-        protected void InvokeMinigameActionAction(EscapeEngine.GameplayAction gameAction, System.Object[] data)
+        protected void InvokeMinigameActionAction(EscapeEngine.GameplayAction gameAction, params System.Object[] data)
         {
             gameAction.Invoke(data);
         }

@@ -1,5 +1,4 @@
 using EscapeEngine;
-using EscapeEngine.Helpers;
 using UnityEngine;
 using System;
 using EscapeEngine.Minigame;

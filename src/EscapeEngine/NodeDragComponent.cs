@@ -133,7 +133,7 @@ namespace EscapeEngine
 
                         foreach (var node in _nTransform.CurrentNode.RelatedNodes)
                         {
-                            if (node != null && node.State == Node.NodeState.Unlocked)
+                            if (node != null && node.State == Node.NodeState.Free)
                             {
                                 Vector3 node1Node2 = node.transform.position - _nTransform.CurrentNode.transform.position;
                                 Vector3 worldDelta = offset;

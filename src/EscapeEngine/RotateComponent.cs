@@ -1,5 +1,4 @@
 using UnityEngine;
-using EscapeEngine.Utilities.GOID;
 using System.Xml.Serialization;
 
 namespace EscapeEngine

@@ -18,5 +18,6 @@ namespace EscapeEngine
         public bool WasRate;
         [XmlAttribute("lastratelevel")]
         public int LastRateLevel;
+        public System.Collections.Generic.List<PurchasableItem> purchasableItems = new System.Collections.Generic.List<PurchasableItem>();
     }
 }

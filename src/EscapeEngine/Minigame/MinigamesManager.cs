@@ -46,10 +46,13 @@ namespace EscapeEngine.Minigame
 
 		public void OpenMinigame(Minigame minigame)
         {
+			LocationManager.Instance.PushLocation(minigame, true, false);
 		}
 
 		public void CloseMinigame(Minigame minigame)
         {
+			if (LocationManager.Instance.currentLocation == minigame)
+				LocationManager.Instance.PopLocation();
 		} 
 	}
 }

@@ -3,6 +3,7 @@ using System;
 using UnityEngine.SceneManagement;
 using Boomlagoon.JSON;
 using ELVEVIO;
+using VideoProcessState = VideoAd.VideoProcessState;
 
 namespace EscapeEngine.UILogic
 {

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace EscapeEngine
+{
+    /// <summary>
+    /// Marks an object that passes touches through; GOID names it "[TouchTonnel]".
+    /// </summary>
+    public class TouchTonnelObject : MonoBehaviour
+    {
+    }
+}
