@@ -1,6 +1,6 @@
 /*
- * Drives one banner. On Start it subscribes FearureLoaded to the PromotionManager event matching
- * its type and then shows the default info at once. OpenUrl later opens the link of whichever info
+ * Drives one banner. On Start it shows the default info at once and then subscribes FearureLoaded
+ * to the PromotionManager event matching its type. OpenUrl later opens the link of whichever info
  * was shown last.
  */
 using UnityEngine;
@@ -20,6 +20,8 @@ public class LoadCustomPromo : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		SetupDefaultInfo();
+		
 		// Removing the handler before adding it keeps a repeated Start from attaching it twice.
 		switch (type)
 		{
@@ -36,8 +38,6 @@ public class LoadCustomPromo : MonoBehaviour
 				PromotionManager.OnReceivedMoreGamesSecondFeatureInfoEvent += FearureLoaded;
 				break;
 		}
-		
-		SetupDefaultInfo();
 	}
 	
     void SetupDefaultInfo()

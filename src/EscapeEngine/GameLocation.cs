@@ -28,6 +28,8 @@ namespace EscapeEngine
                 }
             }
 
+            if (!IsActive)
+                return;
             IsActive = false;
             ProcessOperations(LocationEvent.LeaveLocation);
         }

@@ -288,7 +288,7 @@ namespace EscapeEngine
                 ProcessOperations(ev);
             }
 
-            if (this.Equals(null) == false && eventWorked == false && gameObj != this)
+            if (this.Equals(null) == false && eventWorked == false && gameObj == null)
             {
                 IsSelected = !IsSelected;
             }

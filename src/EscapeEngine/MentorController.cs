@@ -155,7 +155,6 @@ namespace EscapeEngine
 				ShowInstructionText(instructionText);
 				return;
 			}
-			_isMentorActive = true;
 			ShowMentor();
 			ShowInstructionText(instructionText);
 			lockScreen.Activate();

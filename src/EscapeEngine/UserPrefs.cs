@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -18,6 +19,6 @@ namespace EscapeEngine
         public bool WasRate;
         [XmlAttribute("lastratelevel")]
         public int LastRateLevel;
-        public System.Collections.Generic.List<PurchasableItem> purchasableItems = new System.Collections.Generic.List<PurchasableItem>();
+        public List<PurchasableItem> purchasableItems = new List<PurchasableItem>();
     }
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
 				MakeAsset(g);
 		}
 
-		static void MakeAsset(GameObject g)
+		internal static void MakeAsset(GameObject g)
 		{
 			g.isAsset = true;
 			GameObject.all.Remove(g);

@@ -34,10 +34,14 @@ namespace UnityEngine
 			get { return _parent; }
 			set
 			{
+				if (value == _parent)
+					return;
 				Vector3 p = position, s = lossyScale, ps = value == null ? Vector3.one : value.lossyScale;
 				Quaternion r = rotation;
 				bool was = go.activeInHierarchy;
 				SetParentRaw(value);
+				if (value != null && value.go.isAsset)
+					EngineHost.MakeAsset(go);
 				position = p;
 				rotation = r;
 				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);

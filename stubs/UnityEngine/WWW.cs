@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public WWW(string url) { task = Task.Run(() => Fetch(url)); }
 
-		void Fetch(string url)
+		async Task Fetch(string url)
 		{
 			try
 			{
@@ -24,10 +24,10 @@ namespace UnityEngine
 					data = File.ReadAllBytes(url.Substring(7));
 					return;
 				}
-				using (HttpResponseMessage r = Http.GetAsync(url).GetAwaiter().GetResult())
+				using (HttpResponseMessage r = await Http.GetAsync(url))
 				{
 					if (!r.IsSuccessStatusCode) throw new Exception((int)r.StatusCode + " " + r.ReasonPhrase);
-					data = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+					data = await r.Content.ReadAsByteArrayAsync();
 				}
 			}
 			catch (Exception e)
