@@ -1,6 +1,7 @@
 // The start: does the engine's part and no more. Points the engine stand-in at the game's data
 // folder and a persistent folder, builds the start scene in code (scenes are engine assets),
-// runs frames of 1/30 s for about 6 s of game time or until the game quits, then exits 0.
+// runs frames of 1/30 s for about 6 s of game time or until the game quits, tells the game it
+// quits, then exits 0.
 using System;
 using System.IO;
 using EscapeEngine;
@@ -25,6 +26,7 @@ public static class Program
 		{
 			EngineHost.RunFrame(frame);
 		}
+		EngineHost.SendApplicationQuit();
 		return 0;
 	}
 }

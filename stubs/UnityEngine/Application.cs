@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
 
-	public enum SystemLanguage { Chinese, English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, Unknown }
+	public enum SystemLanguage { English, Russian, Unknown }
 
 	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 

@@ -39,7 +39,7 @@ namespace UnityEngine
 		// Runs the routine up to its next yield, unless what it waits on is not over yet.
 		internal void Step()
 		{
-			if (frame == EngineHost.frameCount || Time.time < until || wait is IEngineWait w && w.keepWaiting || wait is Coroutine c && !c.done)
+			if (frame == EngineHost.frameCount || Time.time < until || wait is IEngineWait w && w.keepWaiting)
 				return;
 			wait = null;
 			while (true)

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static readonly List<(float due, MonoBehaviour who, string method)> invokes = new List<(float, MonoBehaviour, string)>();
 		internal static string pendingScene;
 		internal static int frameCount;
-		static readonly List<string> sceneNames = new List<string>();
 		static readonly Dictionary<(Type, string), List<MethodInfo>> methods = new Dictionary<(Type, string), List<MethodInfo>>();
 
 		public static string DataPath { get; set; } = AppContext.BaseDirectory;
@@ -150,12 +149,10 @@ namespace UnityEngine
 					root.gameObject.Kill();
 			List<Behaviour> stayed = Behaviours();
 			LoadedScene = scene;
-			if (!sceneNames.Contains(scene))
-				sceneNames.Add(scene);
 			SceneLoading?.Invoke(scene);
 			foreach (Behaviour b in stayed)
 				if (!b.destroyed && b.gameObject.activeInHierarchy)
-					Call(b, "OnLevelWasLoaded", sceneNames.IndexOf(scene), true);
+					Call(b, "OnLevelWasLoaded");
 		}
 
 		static void SendAll(string method, object arg, bool withArg)
@@ -166,7 +163,6 @@ namespace UnityEngine
 		}
 
 		public static void SendApplicationPause(bool paused) { SendAll("OnApplicationPause", paused, true); }
-		public static void SendApplicationFocus(bool focused) { SendAll("OnApplicationFocus", focused, true); }
 		public static void SendApplicationQuit() { SendAll("OnApplicationQuit", null, false); }
 
 		// For tests: every object gone at once (no messages), nothing pending, every value back to its default.
@@ -184,7 +180,6 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			coroutines.Clear();
 			invokes.Clear();
-			sceneNames.Clear();
 			pendingScene = null;
 			LoadedScene = null;
 			SceneLoading = null;

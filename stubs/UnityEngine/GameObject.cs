@@ -69,7 +69,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				if (!r.type.IsAbstract && comps.Find(r.type.IsInstanceOfType) == null)
+				if (comps.Find(r.type.IsInstanceOfType) == null)
 					AddComponent(r.type);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.go = this;

@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
 	}
 
 	public struct Quaternion
@@ -97,7 +96,6 @@ namespace UnityEngine
 				double ax = System.Math.Asin(System.Math.Clamp(-m12, -1, 1));
 				return new Vector3(Deg(ax), Deg(System.Math.Atan2(m02, m22)), Deg(System.Math.Atan2(m10, m11)));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg(double rad)

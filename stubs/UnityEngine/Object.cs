@@ -9,7 +9,6 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
 		HideInHierarchy = 1,
 		HideInInspector = 2
 	}
@@ -66,13 +65,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				Object o = (Object)original.MemberwiseClone();
-				o.name = original.name + "(Clone)";
-				return o;
-			}
+			GameObject src = (GameObject)original;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = src.CloneTree(map);
 			foreach (KeyValuePair<Object, Object> kv in map)
@@ -83,7 +76,7 @@ namespace UnityEngine
 			copy.name = src.name + "(Clone)";
 			if (copy.activeInHierarchy)
 				copy.Activate(true);
-			return map[original];
+			return copy;
 		}
 
 		static object Remap(object v, Dictionary<Object, Object> map)
@@ -125,20 +118,13 @@ namespace UnityEngine
 				return;
 			if (obj is GameObject g)
 				g.Kill();
-			else if (obj is Component c && !(c is Transform))
+			else if (obj is Component c)
 			{
 				c.Die(c.gameObject.activeInHierarchy);
 				c.gameObject.comps.Remove(c);
 			}
-			else if (!(obj is Component))
-				obj.destroyed = true;
 		}
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-			if (g)
-				g.keep = true;
-		}
+		public static void DontDestroyOnLoad(Object target) { ((GameObject)target).keep = true; }
 	}
 }

@@ -99,6 +99,13 @@ namespace Game.Tests
 			Assert.Equal(State.cell_empty, cells[2].GetCellState());
 			Assert.Equal(cells[0].transform.position, b.transform.position);
 			Assert.Equal(cells[1].transform.position, c.transform.position);
+
+			// Space sorts at once, before the removal's own delayed sort.
+			b.Remove();
+			Frames();
+			EngineHost.ReleaseKey(KeyCode.Space);
+			Frames();
+			Assert.Same(c, cells[0].GetObjectFromCell());
 		}
 	}
 }

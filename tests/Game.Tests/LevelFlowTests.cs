@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using EscapeEngine;
 using UnityEngine;
 using Xunit;
@@ -76,7 +75,7 @@ namespace Game.Tests
 
 			EngineHost.Reset();
 			EngineHost.PersistentDataPath = Persistent;
-			typeof(GameTest).GetMethod("ResetStatics", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { typeof(GameManager).Assembly });
+			ResetStatics();
 			new GameObject("StartGameInitializer").AddComponent<StartGameInitializerObject>();
 
 			Assert.Equal(2, PackConfigManager.Instance.ActualLevelIndex);

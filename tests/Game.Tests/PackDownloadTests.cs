@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
 using EscapeEngine;
 using EscapeEngine.UILogic;
 using UnityEngine;
@@ -11,28 +10,19 @@ namespace Game.Tests
 {
 	public class PackDownloadTests : GameTest
 	{
-		static readonly Type Component = typeof(GameManager).Assembly.GetType("DownloadPackComponent");
-		static readonly Type Download = typeof(GameManager).Assembly.GetType("DownloadPack");
 		readonly GamePack pack;
-		readonly Delegate done;
 		string result;
 
 		public PackDownloadTests()
 		{
 			LevelSelectTests.RegisterAlert();
 			GameObject prefab = new GameObject("DownloadPack");
-			Component c = prefab.AddComponent(Component);
+			DownloadPackComponent c = prefab.AddComponent<DownloadPackComponent>();
 			Set(c, "_uiContainer", new GameObject("UI"));
 			Get<GameObject>(c, "_uiContainer").transform.parent = prefab.transform;
 			foreach (string label in new[] { "_caption", "_packCaption", "_text" })
 				Set(c, label, Make<UILabel>(label, prefab));
 			EngineHost.RegisterAsset("Prefabs/DownloadPack", prefab);
-
-			// The DownloadPackDoneDelegate callback, keeping "<source>:<error>".
-			Type type = Component.GetNestedType("DownloadPackDoneDelegate");
-			ParameterExpression[] ps = type.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
-			Action<object, string> keep = (source, error) => result = source + ":" + error;
-			done = Expression.Lambda(type, Expression.Invoke(Expression.Constant(keep), Expression.Convert(ps[2], typeof(object)), ps[3]), ps).Compile();
 
 			new GameObject("StartGameInitializer").AddComponent<StartGameInitializerObject>();
 			pack = PackConfigManager.Instance.GetPackByIndex(1);
@@ -41,8 +31,9 @@ namespace Game.Tests
 
 		void Run(string method)
 		{
+			DownloadPackComponent.DownloadPackDoneDelegate done = (sender, name, source, error) => result = source + ":" + error;
 			object[] args = method == "LoadPackFromBonusMenu" ? new object[] { pack, done, null } : new object[] { pack, "Level7", done, null };
-			Download.GetMethod(method).Invoke(null, args);
+			typeof(DownloadPack).GetMethod(method).Invoke(null, args);
 			for (var clock = System.Diagnostics.Stopwatch.StartNew(); result == null && clock.ElapsedMilliseconds < 5000; System.Threading.Thread.Sleep(1))
 				Frames();
 			Frames();

@@ -64,7 +64,7 @@ namespace Boomlagoon.JSON
 
 		public void Add(string key, JSONValue value)
 		{
-			_object[key] = value == null || value.Node == null ? null : value.Node.DeepClone();
+			_object[key] = value.Node;
 		}
 
 		public bool ContainsKey(string key)

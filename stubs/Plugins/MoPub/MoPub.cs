@@ -10,14 +10,12 @@ public enum MoPubAdPosition
 
 public static class MoPub
 {
-	public static bool LocationSupport { get; private set; }
 	public static string BannerAdUnitId { get; private set; }
 	public static bool BannerShown { get; private set; }
 
 	public static void enableLocationSupport(bool shouldUseLocation)
 	{
 		Debug.Log("MoPub stand-in: location support " + shouldUseLocation);
-		LocationSupport = shouldUseLocation;
 	}
 
 	public static void createBanner(string adUnitId, MoPubAdPosition position)

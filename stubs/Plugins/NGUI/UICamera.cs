@@ -5,7 +5,6 @@ public static class UICamera
 {
 	public enum ClickNotification
 	{
-		None,
 		BasedOnDelta
 	}
 
