@@ -107,5 +107,23 @@ namespace Game.Tests
 			Frames();
 			Assert.Same(c, cells[0].GetObjectFromCell());
 		}
+
+		[Fact]
+		public void AnInventoryObjectUsedOnAnotherWithoutAnimationKeepsTheRestInCells()
+		{
+			InventoryObject frame = Item("Frame"), saw = Item("Saw"), rope = Item("Rope"), lantern = Item("Lantern"), grapnel = Item("Grapnel");
+			InventoryObject hook = Item("Hook", Op(GameplayEvent.ClickWithInventoryObject,
+				new RemoveObjectAndAddObjectToInventory { RemoveObject = rope, AddObject = grapnel, needAnimation = false }, holding: rope));
+			Location room = Loc<Location>("Room", root: true);
+			GameplayObject shelf = Thing("Shelf", room, new[] { frame, saw, rope, hook, lantern }.Select(i => Op(GameplayEvent.AnyClick, Add(i))).ToArray());
+			StartLevel();
+			Frames();
+			Click(shelf);
+
+			Click(rope);
+			Click(hook);
+			Frames(10);
+			Assert.Equal(new[] { frame, saw, grapnel, hook, lantern, null }, Cells().Select(x => x.GetObjectFromCell()));
+		}
 	}
 }

@@ -41,6 +41,7 @@ namespace EscapeEngine.UILogic
             }
 
             callbackPutObjectInInventory = callbackHandler;
+            inventoryObjectInCell = item;
 
             MoveHelper moveScript = item.GetComponent<MoveHelper> ();
             if (item.NeedAnimation && moveScript != null && activatingObject != null) {
@@ -58,7 +59,6 @@ namespace EscapeEngine.UILogic
                     callbackHandler ();
                 }
             }
-            inventoryObjectInCell = item;
         }
 
         private void UnlockCell ()
