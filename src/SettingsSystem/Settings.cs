@@ -60,7 +60,7 @@ namespace SettingsSystem
 		public void Set(object data, bool isDefault)
 		{
 			Type type = data.GetType();
-			string folder = isDefault ? Path.Combine(EngineHost.DataPath, "Resources", _name) : _path;
+			string folder = isDefault ? Path.Combine(Application.dataPath, "Resources", _name) : _path;
 
 			_cache[type] = data;
 			Directory.CreateDirectory(folder);

@@ -12,6 +12,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
+		public static string dataPath { get { return EngineHost.DataPath; } }
 		public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.Language; } }
 		public static NetworkReachability internetReachability { get { return EngineHost.Reachability; } }
