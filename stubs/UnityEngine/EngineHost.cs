@@ -96,7 +96,7 @@ namespace UnityEngine
 					Call(b, method);
 		}
 
-		// One frame: Starts due, Update, coroutines, Invokes due, LateUpdate, OnGUI, deferred destroys, pending scene load.
+		// One frame: Starts due, Update, coroutines, Invokes due, LateUpdate, deferred destroys, OnGUI, pending scene load.
 		public static void RunFrame(float deltaTime)
 		{
 			frameCount++;
@@ -125,8 +125,6 @@ namespace UnityEngine
 						Call(i.who, i.method);
 				}
 			Phase(Behaviours(), "LateUpdate");
-			GUI.BeginFrame();
-			Phase(Behaviours(), "OnGUI");
 			while (pendingDestroy.Count > 0)
 			{
 				Object[] dying = pendingDestroy.ToArray();
@@ -134,6 +132,8 @@ namespace UnityEngine
 				foreach (Object o in dying)
 					Object.Kill(o);
 			}
+			GUI.BeginFrame();
+			Phase(Behaviours(), "OnGUI");
 			if (pendingScene != null)
 				LoadScene();
 			Input.EndFrame();

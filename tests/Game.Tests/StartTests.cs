@@ -32,9 +32,12 @@ namespace Game.Tests
 		[Fact]
 		public void StartSceneStartsGameManagerAndShowsBannerAfterFiveSeconds()
 		{
+			Save("ApplicationSettings/BuildDate.xml", "<BuildDate Show=\"false\" Date=\"hidden-2023\" />");
 			Start();
 			Assert.Equal(new[] { "1.0", "adcolony_app_id", "adcolony_zone_id" }, new[] { AdColony.AppVersion, AdColony.AppId, AdColony.ZoneIds.Single() });
-			Frames(3);
+			Frames();
+			Assert.Empty(EngineHost.GuiLabels);
+			Frames(2);
 			Assert.True(GameManager.Instance.PurchaseHelper.IsPurchaseAvailable);
 			Assert.True(Music().isPlaying);
 			Assert.Equal("loop1", Music().clip.name);
