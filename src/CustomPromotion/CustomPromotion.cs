@@ -152,9 +152,9 @@ namespace CustomPromotion
 			if (System.IO.File.Exists(path))
 			{
 				byte[] bytes = File.ReadAllBytes(path);
-				// Converting UTF-8 to ASCII turns every non-ASCII character into ?, and the first
-				// character is then dropped, so the XML must begin at the file's second character.
-				string str = Encoding.ASCII.GetString(Encoding.Convert(Encoding.UTF8, Encoding.ASCII, bytes));
+				// The first character, the byte order mark the file is saved with, is then dropped,
+				// so the XML must begin at the file's second character.
+				string str = Encoding.UTF8.GetString(bytes);
 				str = str.Substring(1, str.Length - 1);
 				
 				SetInfoForType(type, Utilities.GetDictionaryFromXml(str));
@@ -278,11 +278,11 @@ namespace CustomPromotion
         public string MainMenuFeatureImage = "test";
 		
 		[XmlAttribute("mangFeat_link_amz")]
-		public static string MainMenuFeatureAmzLink = "test";
+		public string MainMenuFeatureAmzLink = "test";
 		[XmlAttribute("mangFeat_link_and")]
-		public static string MainMenuFeatureAndLink = "test";
+		public string MainMenuFeatureAndLink = "test";
 		[XmlAttribute("mangFeat_link_ios")]
-		public static string MainMenuFeatureIOsLink = "test";
+		public string MainMenuFeatureIOsLink = "test";
 
 
         [XmlAttribute("mang1Feat_txt")]
@@ -291,11 +291,11 @@ namespace CustomPromotion
         public string MoreGamesFirstImage = "test";
 		
 		[XmlAttribute("mang1Feat_link_amz")]
-		public static string MoreGamesFirstFeatureAmzLink = "test";
+		public string MoreGamesFirstFeatureAmzLink = "test";
 		[XmlAttribute("mang1Feat_link_and")]
-		public static string MoreGamesFirstFeatureAndLink = "test";
+		public string MoreGamesFirstFeatureAndLink = "test";
 		[XmlAttribute("mang1Feat_link_ios")]
-		public static string MoreGamesFirstFeatureIOsLink = "test";
+		public string MoreGamesFirstFeatureIOsLink = "test";
 		
 		
         [XmlAttribute("mang2Feat_txt")]
@@ -303,11 +303,11 @@ namespace CustomPromotion
         [XmlAttribute("mang2Feat_img")]
         public string MoreGamesSecondImage = "test";
 		[XmlAttribute("mang2Feat_link_amz")]
-		public static string MoreGamesSecondFeatureAmzLink = "test";
+		public string MoreGamesSecondFeatureAmzLink = "test";
 		[XmlAttribute("mang2Feat_link_and")]
-		public static string MoreGamesSecondFeatureAndLink = "test";
+		public string MoreGamesSecondFeatureAndLink = "test";
 		[XmlAttribute("mang2Feat_link_ios")]
-		public static string MoreGamesSecondFeatureIOsLink = "test";
+		public string MoreGamesSecondFeatureIOsLink = "test";
 		
         /// <summary>
         /// FileMode.Open throws if the file does not exist, and the using block closes the stream

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace EscapeEngine
@@ -32,17 +33,17 @@ namespace EscapeEngine
 
         public float GetAnimationToInventoryTime()
         {
-            return float.Parse(animationToInventoryTime);
+            return float.Parse(animationToInventoryTime, CultureInfo.InvariantCulture);
         }
 
         public float GetAnimationInInventoryTime()
         {
-            return float.Parse(animationInInventoryTime);
+            return float.Parse(animationInInventoryTime, CultureInfo.InvariantCulture);
         }
 
         public float GetSpecialSignAnimationTime()
         {
-            return float.Parse(specialSignAnimationTime);
+            return float.Parse(specialSignAnimationTime, CultureInfo.InvariantCulture);
         }
     }
 }

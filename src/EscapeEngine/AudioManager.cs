@@ -145,9 +145,11 @@ namespace EscapeEngine
 
         public void SetBackgroundSound(string soundName, bool play)
         {
+            // While muted the clip is still set, and unmuting starts it.
             if (MuteMusic == true)
             {
-                return;
+                _backgroundSound.Stop();
+                play = false;
             }
 
             AudioClip audioClip = FindAudioClip(soundName);

@@ -44,6 +44,9 @@ namespace EscapeEngine
 	{
 		public System.Collections.Generic.List<string> Links;
 
+		// Built once: a serializer with its own root is not cached by the runtime.
+		static readonly System.Xml.Serialization.XmlSerializer linkSerializer = new System.Xml.Serialization.XmlSerializer(typeof(string), new System.Xml.Serialization.XmlRootAttribute("WalkthroughLink"));
+
 		// Метод,возвращающий схему XSD для типа данного класса
 		public System.Xml.Schema.XmlSchema GetSchema()
 		{
@@ -56,9 +59,12 @@ namespace EscapeEngine
 		/// <param name="reader"></param>
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
+			// An empty list is written as a self-closing element, which has no end tag to read.
+			bool isEmpty = reader.IsEmptyElement;
 			reader.ReadStartElement();
 			Links = new System.Collections.Generic.List<string>();
-			var linkSerializer = new System.Xml.Serialization.XmlSerializer(typeof(string), new System.Xml.Serialization.XmlRootAttribute("WalkthroughLink"));
+			if (isEmpty)
+				return;
 			// Deserializes one WalkthroughLink child per pass until the closing tag of the
 			// wrapping element.
 			while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
@@ -75,7 +81,6 @@ namespace EscapeEngine
 		/// <param name="writer"></param>
 		public void WriteXml(System.Xml.XmlWriter writer)
 		{
-			var linkSerializer = new System.Xml.Serialization.XmlSerializer(typeof(string), new System.Xml.Serialization.XmlRootAttribute("WalkthroughLink"));
 			foreach (var link in Links)
 				linkSerializer.Serialize(writer, link);
 		}

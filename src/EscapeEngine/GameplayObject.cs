@@ -358,7 +358,7 @@ namespace EscapeEngine
             }
             set
             {
-                if (_rotation != value)
+                if (Rotation != value)
                 {
                     int oldRotation = _rotation;
                     UnityEngine.Vector3 v = transform.localRotation.eulerAngles;
@@ -394,8 +394,7 @@ namespace EscapeEngine
             _hasAnimationComponent = HasAnimationComponent;
 
             _effect = transform.GetComponentInChildren<OnSelectEffect>();
-            if (_effect != null)
-                _isSelectable = true;
+            _isSelectable = _effect != null;
 
             if (_isSelectable && Application.isPlaying)
             {
@@ -472,6 +471,8 @@ namespace EscapeEngine
                     {
                         OnPositionChanged(Position, _oldPosition);
                         OnRotationChanged(Rotation, _oldRotation);
+                        _oldPosition = Position;
+                        _oldRotation = Rotation;
                     }
                 }
                 else if (_animationIsPlaying && _animation.isPlaying)
@@ -480,6 +481,8 @@ namespace EscapeEngine
                     {
                         OnPositionChanged(Position, _oldPosition);
                         OnRotationChanged(Rotation, _oldRotation);
+                        _oldPosition = Position;
+                        _oldRotation = Rotation;
                     }
                 }
                 else if (_animationIsPlaying && _animation.isPlaying == false)
@@ -489,6 +492,8 @@ namespace EscapeEngine
                     {
                         OnPositionChanged(Position, _oldPosition);
                         OnRotationChanged(Rotation, _oldRotation);
+                        _oldPosition = Position;
+                        _oldRotation = Rotation;
                     }
                 }
             }

@@ -114,6 +114,7 @@ namespace EscapeEngine
             if (gameplayObject == SelectedObject)
             {
                 SelectedObject.IsSelected = false;
+                SelectedObject = null;
             }
         }
 

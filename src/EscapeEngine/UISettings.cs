@@ -6,6 +6,7 @@
  * directly, so a missing attribute or child ends construction with an exception instead of a
  * default.
  */
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -101,10 +102,10 @@ namespace EscapeEngine
 			
 			XmlNode spriteNode = XmlDataHelper.FindUniqueTagInChild(targetNode, "Sprite", false);
 			// bool.Parse accepts only true or false, in any letter case, so 1 or yes throws. dx
-			// and dy go through float.Parse, which reads the current culture's decimal separator.
+			// and dy are read with the invariant culture, whatever the device's decimal separator.
 			button.useSprite = bool.Parse(spriteNode.Attributes["useSprite"].Value);
-			button.spriteDx = float.Parse(spriteNode.Attributes["dx"].Value);
-			button.spriteDy = float.Parse(spriteNode.Attributes["dy"].Value);
+			button.spriteDx = float.Parse(spriteNode.Attributes["dx"].Value, CultureInfo.InvariantCulture);
+			button.spriteDy = float.Parse(spriteNode.Attributes["dy"].Value, CultureInfo.InvariantCulture);
 			
 			button.texture = LoadTextureFromXml(XmlDataHelper.FindUniqueTagInChild(targetNode, "Texture", false));
 			
@@ -121,8 +122,8 @@ namespace EscapeEngine
 				size = int.Parse(targetNode.Attributes["fontSize"].Value),
 				color = LoadColorFromXml(targetNode),
 				useShadows = bool.Parse(targetNode.Attributes["useShadow"].Value),
-				dx = float.Parse(targetNode.Attributes["dx"].Value),
-				dy = float.Parse(targetNode.Attributes["dy"].Value)
+				dx = float.Parse(targetNode.Attributes["dx"].Value, CultureInfo.InvariantCulture),
+				dy = float.Parse(targetNode.Attributes["dy"].Value, CultureInfo.InvariantCulture)
 			};
 		}
 		
@@ -143,10 +144,10 @@ namespace EscapeEngine
 		/// </summary>
 		private Color LoadColorFromXml(XmlNode targetNode)
 		{
-			float r = float.Parse(targetNode.Attributes["r"].Value);
-			float g = float.Parse(targetNode.Attributes["g"].Value);
-			float b = float.Parse(targetNode.Attributes["b"].Value);
-			float a = float.Parse(targetNode.Attributes["a"].Value);
+			float r = float.Parse(targetNode.Attributes["r"].Value, CultureInfo.InvariantCulture);
+			float g = float.Parse(targetNode.Attributes["g"].Value, CultureInfo.InvariantCulture);
+			float b = float.Parse(targetNode.Attributes["b"].Value, CultureInfo.InvariantCulture);
+			float a = float.Parse(targetNode.Attributes["a"].Value, CultureInfo.InvariantCulture);
 			
 			return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 		}

@@ -51,7 +51,8 @@ namespace EscapeEngine
 							
 							if(Node1 !=null && Node2 !=null)
 							{
-								CurrentNode.State = Node.NodeState.Free;
+								if (CurrentNode != null)
+									CurrentNode.State = Node.NodeState.Free;
 								
 								Node1.State = Node.NodeState.Transit;
 								Node2.State = Node.NodeState.Transit;
@@ -117,7 +118,7 @@ namespace EscapeEngine
 					return;
 				
 				_relativePosition = Mathf.Clamp01(value);
-				_position = value * NodeLength;
+				_position = _relativePosition * NodeLength;
 				
 				_gamePlayObject.GlobalPosition = Node1.transform.position + _direction * _relativePosition;
 

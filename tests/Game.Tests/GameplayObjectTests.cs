@@ -142,8 +142,14 @@ namespace Game.Tests
 			Make<UISprite>("Glow", b.gameObject).gameObject.AddComponent<OutlineBackground>();
 			a.transform.localPosition = new Vector3(10, 0, 0);
 			slot.transform.localPosition = new Vector3(50, 0, 0);
+			// Left selectable from an edit-mode run whose select effect is gone since.
+			GameplayObject plain = Thing("Plain", room);
+			Set(plain, "_isSelectable", true);
 			StartLevel();
 			Assert.False(glow.enabled);
+			Click(plain);
+			Assert.False(plain.IsSelected);
+			Assert.Null(room.SelectedObject);
 
 			Click(a);
 			Assert.Same(a, room.SelectedObject);
@@ -163,6 +169,26 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(50, 0, 0), a.transform.localPosition);
 			Assert.Equal(new Vector3(10, 0, 0), slot.transform.localPosition);
 			Assert.Null(room.SelectedObject);
+
+			Click(b);
+			b.Remove();
+			Assert.Null(room.SelectedObject);
+		}
+
+		[Fact]
+		public void RotationSetAfterAnAnimationTurnedTheObjectTurnsItBack()
+		{
+			Location room = Loc<Location>("Room", root: true);
+			GameplayObject dial = Thing("Dial", room);
+			StartLevel();
+			dial.Rotation = 90;
+			int raised = 0;
+			dial.RotationChanged += (o, args) => raised++;
+
+			dial.transform.localRotation = Quaternion.Euler(Vector3.zero);
+			dial.Rotation = 90;
+			Assert.Equal(90, (int)dial.transform.localRotation.eulerAngles.z);
+			Assert.Equal(1, raised);
 		}
 	}
 }

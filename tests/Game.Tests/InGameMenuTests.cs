@@ -50,6 +50,11 @@ namespace Game.Tests
 			Assert.False(Shown("bonusMenu") || Shown("backgroundPanel"));
 			Assert.True(room.gameObject.activeSelf);
 
+			menu.OpenMenu("HowToPlayMenu", false);
+			Assert.True(Shown("howToPlayMenu"));
+			Assert.False(Shown("backgroundPanel"));
+			menu.CloseMenu();
+
 			buttons.OnMoreGamesButtonClick();
 			Assert.True(Shown("moreGamesMenu"));
 			Assert.Equal("[Exit scene]", GameManager.Instance.lastTransition[TransitionMenuType.transition_MoreGamesAndroid]);

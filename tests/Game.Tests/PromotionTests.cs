@@ -36,6 +36,15 @@ namespace Game.Tests
 			Assert.Equal(new[] { "https://example.com/" }, EngineHost.OpenedUrls);
 		}
 
+		[Fact]
+		public void ParametersReadTheirLinksFromTheXml()
+		{
+			Parameters parameters = Parameters.LoadFromText("<Parameters mangFeat_txt=\"Play\" mangFeat_link_and=\"https://a.example/\" mang2Feat_link_ios=\"https://b.example/\" />");
+			Assert.Equal("Play", parameters.MainMenuFeatureText);
+			Assert.Equal("https://a.example/", parameters.MainMenuFeatureAndLink);
+			Assert.Equal("https://b.example/", parameters.MoreGamesSecondFeatureIOsLink);
+		}
+
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]

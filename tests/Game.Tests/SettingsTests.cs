@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using EscapeEngine;
@@ -50,6 +52,31 @@ namespace Game.Tests
 			Assert.Equal(5, items.ItemsCount);
 			Assert.True(((UserPrefs)UserSettings.Get(typeof(UserPrefs))).WasRate);
 			Assert.True(((UserPrefs)UserSettings.Get(typeof(UserPrefs))).IsAdEnable);
+		}
+
+		[Fact]
+		public void TimesReadTheSameUnderACommaLocale()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				AppSettings app = (AppSettings)ApplicationSettings.Get(typeof(AppSettings));
+				Assert.Equal(0.5f, app.GetAnimationToInventoryTime());
+				Assert.Equal(0.3f, app.GetAnimationInInventoryTime());
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void AnEmptyLinkListIsReadBackEmpty()
+		{
+			ApplicationSettings.Set(new WalkthroughLinks { Links = new List<string>() });
+			Forget(typeof(ApplicationSettings));
+			Assert.Empty(((WalkthroughLinks)ApplicationSettings.Get(typeof(WalkthroughLinks))).Links);
 		}
 
 		[Fact]

@@ -44,6 +44,13 @@ namespace Game.Tests
 			Assert.Contains("mutesfx=\"true\"", saved);
 			audio.MuteMusic = false;
 			Assert.True(Background().isPlaying);
+
+			audio.MuteMusic = true;
+			audio.SetBackgroundSound("Tap the screen", true);
+			Assert.False(Background().isPlaying);
+			audio.MuteMusic = false;
+			Assert.True(Background().isPlaying);
+			Assert.Equal("Tap the screen", Background().clip.name);
 		}
 
 		[Fact]

@@ -89,8 +89,8 @@ namespace EscapeEngine.UILogic
         public void OpenMenu(string startPanelMenu, bool showStandardBackground)
         {
             locationManager.currentLocation.gameObject.SetActive(false);
-            NGUITools.SetActive(backgroundPanel.gameObject, showStandardBackground);
             MakeTransition(startPanelMenu);
+            NGUITools.SetActive(backgroundPanel.gameObject, showStandardBackground);
         }
 
         public void CloseMenu()

@@ -96,6 +96,11 @@ namespace EscapeEngine.UILogic
             _inventory.RemovedObject -= RemovedObjectFromInventory;
 
             if (cellList != null) {
+                foreach (UICellItemController cell in cellList) {
+                    if (cell.GetObjectFromCell () != null) {
+                        cell.GetObjectFromCell ().SelectionChanged -= SelectObjectInInventory;
+                    }
+                }
                 cellList.Clear ();
             }
         }
