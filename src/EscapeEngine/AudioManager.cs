@@ -5,7 +5,7 @@ namespace EscapeEngine
 {
     public class AudioManager
     {
-        private const int soundObjectsMaxCount = 4;
+        private const int initialSoundObjectsCount = 4;
 
         private GameObject _soundObjectsPoolGO;
         private List<SoundHandler> _soundObjectsPool = new List<SoundHandler>();
@@ -43,7 +43,7 @@ namespace EscapeEngine
             _backgroundSound = backgorundSoundGO.AddComponent<SoundHandler>();
             GameObject.DontDestroyOnLoad(backgorundSoundGO);
 
-            for (int i = 0; i < soundObjectsMaxCount; i++)
+            for (int i = 0; i < initialSoundObjectsCount; i++)
             {
                 GameObject soundObj = new GameObject("SoundHandler");
                 soundObj.transform.parent = _soundObjectsPoolGO.transform;
@@ -158,16 +158,15 @@ namespace EscapeEngine
                 return;
             }
 
-            SoundHandler sh = _backgroundSound;
             AudioParameters ss = new AudioParameters();
             ss.clip = audioClip;
             ss.loop = true;
             ss.volume = 1.0f;
-            sh.SetParameters(ss);
+            _backgroundSound.SetParameters(ss);
 
             if (play == true)
             {
-                sh.Play();
+                _backgroundSound.Play();
             }
         }
 

@@ -12,7 +12,7 @@ using EscapeEngine;
 internal class BuildDateComponent : MonoBehaviour
 {
 	BuildDate _buildDate;
-	GUIStyle _st;
+	GUIStyle _style;
 	// Use this for initialization
 	void Awake()
 	{
@@ -20,16 +20,16 @@ internal class BuildDateComponent : MonoBehaviour
 		if (!_buildDate.Show)
 			Destroy(this);
 		// The style is built once here because OnGUI can run several times per frame.
-		_st = new GUIStyle();
-		_st.fontSize = 20;
-		_st.normal.textColor = Color.white;
+		_style = new GUIStyle();
+		_style.fontSize = 20;
+		_style.normal.textColor = Color.white;
 	}
 
 	void OnGUI()
 	{
 		GUI.Label(new Rect(20, 20, 200, 80),
 			_buildDate.Date,
-			_st);
+			_style);
 	}
 }
 

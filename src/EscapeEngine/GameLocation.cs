@@ -46,11 +46,11 @@ namespace EscapeEngine
                     var type = curOp.LocationAction.GetType();
                     if (type == typeof(ExchangePosition))
                     {
-                        InvokeMinigameActionAction(curOp.LocationAction, new object[] { null, this.SelectedObject });
+                        InvokeGameplayAction(curOp.LocationAction, new object[] { null, this.SelectedObject });
                     }
                     else
                     {
-                        InvokeMinigameActionAction(curOp.LocationAction);
+                        InvokeGameplayAction(curOp.LocationAction);
                     }
                 }
             }

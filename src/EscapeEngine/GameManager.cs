@@ -131,22 +131,22 @@ namespace EscapeEngine
 			set
 			{
 				UserPrefs data = (UserPrefs)SettingsSystem.UserSettings.Get(typeof(UserPrefs));
-				bool oldIsAdEnable = false;
+				bool isAdEnableChanged = false;
 
 				if (data.IsAdEnable != value)
 				{
-					oldIsAdEnable = true;
+					isAdEnableChanged = true;
 				}
 
 				data.IsAdEnable = value;
 				UserSettings.Set(data);
 
-				if (!data.IsAdEnable && oldIsAdEnable)
+				if (!data.IsAdEnable && isAdEnableChanged)
 				{
 					MoPubController.HideBanner();
 				}
 
-				if (oldIsAdEnable && OnAdChanged != null)
+				if (isAdEnableChanged && OnAdChanged != null)
 				{
 					OnAdChanged();
 				}

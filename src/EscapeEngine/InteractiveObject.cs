@@ -118,7 +118,7 @@ namespace EscapeEngine
         /// </summary>
         protected void ProcessOperations(GameplayEvent gameplayEvent)
         {
-            int isFailedToInvoke = operationsList.Count;
+            int failedIndex = operationsList.Count;
 
             for (int i = 0; i < operationsList.Count; i++)
             {
@@ -128,13 +128,13 @@ namespace EscapeEngine
                 {
                     if (InvokeGameplayAction(op.GameAction) == false)
                     {
-                        isFailedToInvoke = i;
+                        failedIndex = i;
                         break;
                     }
                 }
             }
 
-            for (int j = isFailedToInvoke - 1; j >= 0; j--)
+            for (int j = failedIndex - 1; j >= 0; j--)
             {
                 GameplayOperation op = operationsList[j];
 
@@ -154,7 +154,7 @@ namespace EscapeEngine
         /// </summary>
         protected bool ProcessOperations(InventoryObject selectedInventoryObject)
         {
-            int isFailedToInvoke = operationsList.Count;
+            int failedIndex = operationsList.Count;
 
             bool eventWorked = false;
 
@@ -169,7 +169,7 @@ namespace EscapeEngine
                         eventWorked = true;
                         if (InvokeGameplayAction(op.GameAction) == false)
                         {
-                            isFailedToInvoke = i;
+                            failedIndex = i;
                             break;
                         }
                     }
@@ -178,13 +178,13 @@ namespace EscapeEngine
                 {
                     if (InvokeGameplayAction(op.GameAction) == false)
                     {
-                        isFailedToInvoke = i;
+                        failedIndex = i;
                         break;
                     }
                 }
             }
 
-            for (int j = isFailedToInvoke - 1; j >= 0; j--)
+            for (int j = failedIndex - 1; j >= 0; j--)
             {
                 GameplayOperation op = operationsList[j];
 
@@ -220,7 +220,7 @@ namespace EscapeEngine
         /// </summary>
         protected bool ProcessOperations(GameplayObject selectedGameplayObject)
         {
-            int isFailedToInvoke = operationsList.Count;
+            int failedIndex = operationsList.Count;
 
             bool eventWorked = false;
 
@@ -235,7 +235,7 @@ namespace EscapeEngine
                         eventWorked = true;
                         if (InvokeGameplayAction(op.GameAction) == false)
                         {
-                            isFailedToInvoke = i;
+                            failedIndex = i;
                             break;
                         }
                     }
@@ -244,13 +244,13 @@ namespace EscapeEngine
                 {
                     if (InvokeGameplayAction(op.GameAction) == false)
                     {
-                        isFailedToInvoke = i;
+                        failedIndex = i;
                         break;
                     }
                 }
             }
 
-            for (int j = isFailedToInvoke - 1; j >= 0; j--)
+            for (int j = failedIndex - 1; j >= 0; j--)
             {
                 GameplayOperation op = operationsList[j];
 

@@ -180,11 +180,11 @@ namespace EscapeEngine
             return list.ToArray();
         }
 
-        protected void InvokeMinigameActionAction(EscapeEngine.GameplayAction gameAction)
+        protected void InvokeGameplayAction(EscapeEngine.GameplayAction gameAction)
         {
             gameAction.Invoke();
         }
-        protected void InvokeMinigameActionAction(EscapeEngine.GameplayAction gameAction, params System.Object[] data)
+        protected void InvokeGameplayAction(EscapeEngine.GameplayAction gameAction, params System.Object[] data)
         {
             gameAction.Invoke(data);
         }

@@ -31,7 +31,7 @@ namespace EscapeEngine
 		private bool _isMentorActive;
 		private bool wasHiderActivate;
 		private bool startShowText;
-		private int _currentTextPathIndex;
+		private int _currentTextPartIndex;
 
 		/// <summary>
 		/// The getter searches by tag only while this is null and yields null when no object has
@@ -135,14 +135,14 @@ namespace EscapeEngine
 
 		void HandleOnMentorLockScreenClickEvent(MentorLockScreen sender)
 		{
-			_currentTextPathIndex++;
-			SwitchToTextPart(_currentTextPathIndex);
+			_currentTextPartIndex++;
+			SwitchToTextPart(_currentTextPartIndex);
 		}
 
 		void HandleOnMentorContinueButtonClickEvent(MentorContinueButton sender)
 		{
-			_currentTextPathIndex++;
-			SwitchToTextPart(_currentTextPathIndex);
+			_currentTextPartIndex++;
+			SwitchToTextPart(_currentTextPartIndex);
 		}
 		#region show-hide methods
 		/// <summary>
@@ -192,11 +192,11 @@ namespace EscapeEngine
 			// Each new instruction restarts at its first part. Example: text holding one marker
 			// between two non-empty parts gives two parts; the first click shows the second part
 			// and the next click hides the mentor. Empty parts from adjacent markers are dropped.
-			_currentTextPathIndex = 0;
+			_currentTextPartIndex = 0;
 			string[] splitCharacter = new[] {"<tc>"}; //если текст состоит из более чем одной части
 			_instructions = Localization.Get(instructionText).Split(splitCharacter, StringSplitOptions.RemoveEmptyEntries);
 			startShowText = true;
-			SwitchToTextPart(_currentTextPathIndex);
+			SwitchToTextPart(_currentTextPartIndex);
 			mentorLeftRightController.SetActualInformation();
 		}
 

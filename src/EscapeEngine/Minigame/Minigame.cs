@@ -33,7 +33,7 @@ namespace EscapeEngine.Minigame
         private bool _isFirstStartMinigame = true;
 
         private IResettable[] _iResettableObjects;
-        private GameplayObject[] _gameplayObject;
+        private GameplayObject[] _gameplayObjects;
 
 
 
@@ -51,12 +51,12 @@ namespace EscapeEngine.Minigame
 
         public GameplayObject[] GetGameplayObjects()
         {
-            if (_gameplayObject == null)
+            if (_gameplayObjects == null)
             {
-                _gameplayObject = this.GetComponentsInChildren<GameplayObject>(true);
+                _gameplayObjects = this.GetComponentsInChildren<GameplayObject>(true);
             }
 
-            return _gameplayObject;
+            return _gameplayObjects;
         }
 
 
@@ -213,22 +213,22 @@ namespace EscapeEngine.Minigame
 
                     if (type == typeof(ExchangePosition))
                     {
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction, null,
+                        InvokeGameplayAction(minigameOperation.MinigameAction, null,
                                                     SelectedObject);
                     }
                     else if (type == typeof(AddObjectToInventory))
                     {
                         Inventory.Instance.NeedSorting = false;
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction, gameObject);
+                        InvokeGameplayAction(minigameOperation.MinigameAction, gameObject);
                     }
                     else if (type == typeof(RemoveObjectAndAddObjectToInventory))
                     {
                         Inventory.Instance.NeedSorting = false;
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction, gameObject);
+                        InvokeGameplayAction(minigameOperation.MinigameAction, gameObject);
                     }
                     else
                     {
-                        InvokeMinigameActionAction(minigameOperation.MinigameAction);
+                        InvokeGameplayAction(minigameOperation.MinigameAction);
                     }
                 }
             }

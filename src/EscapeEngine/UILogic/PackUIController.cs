@@ -131,12 +131,12 @@ namespace EscapeEngine.UILogic
         {
             // костыль, потому что при простановке спрайта в атлас с разными размерами
             // у спрайтов с разным размером сбиваются полигоны, Unity может, но в редакторе... ТТ
-            int DIType = packImage.width;
-            int DIType2 = packImage.height;
+            int width = packImage.width;
+            int height = packImage.height;
             packImage.spriteName = imgAtlasName;
             if (bSizeAsInPrefab) {
-                packImage.width = DIType;
-                packImage.height = DIType2;
+                packImage.width = width;
+                packImage.height = height;
             }
         }
     }
