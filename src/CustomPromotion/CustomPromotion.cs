@@ -318,8 +318,7 @@ namespace CustomPromotion
             var serializer = new XmlSerializer(typeof(Parameters));
             using (var stream = new FileStream(path, FileMode.Open))
             {
-                var prop = serializer.Deserialize(stream) as Parameters;
-                return prop;
+                return serializer.Deserialize(stream) as Parameters;
             }
         }
 
@@ -330,8 +329,7 @@ namespace CustomPromotion
         public static Parameters LoadFromText(string text)
         {
             var serializer = new XmlSerializer(typeof (Parameters));
-            var prop = serializer.Deserialize(new StringReader(text)) as Parameters;
-            return prop;
+            return serializer.Deserialize(new StringReader(text)) as Parameters;
         }
     }
 		

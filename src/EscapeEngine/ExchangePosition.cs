@@ -33,7 +33,7 @@ namespace EscapeEngine
                 return false;
             }
 
-            Debug.Log(string.Format("ACTION! ExchangePosition: {0} <-> {1}", obj1.gameObject.gameObject.name, obj2.gameObject.gameObject.name));
+            Debug.Log(string.Format("ACTION! ExchangePosition: {0} <-> {1}", obj1.gameObject.name, obj2.gameObject.name));
             obj1.ExchangePosition(obj2);
             return true;
         }

@@ -45,7 +45,7 @@ namespace EscapeEngine
 			XmlSerializer serialiser = new XmlSerializer(typeof(MinigameSerialization));
 			using (FileStream stream = new FileStream(path, FileMode.Create))
 			{
-				serialiser.Serialize(stream, (MinigameSerialization)this);
+				serialiser.Serialize(stream, this);
 			}
 		}
 

@@ -17,9 +17,8 @@ namespace EscapeEngine
                 return;
             
             Vector3 node1Node2 = _nTransform.Node1.transform.position - _nTransform.Node2.transform.position;
-            Vector3 worldDelta1 = worldDelta;
 
-            float angle = Vector3.Angle( worldDelta1, node1Node2);
+            float angle = Vector3.Angle( worldDelta, node1Node2);
             
             if (angle >= 90 && angle <= 270)
             {
@@ -136,9 +135,8 @@ namespace EscapeEngine
                             if (node != null && node.State == Node.NodeState.Free)
                             {
                                 Vector3 node1Node2 = node.transform.position - _nTransform.CurrentNode.transform.position;
-                                Vector3 worldDelta = offset;
 
-                                float angle = Vector3.Angle(worldDelta, node1Node2);
+                                float angle = Vector3.Angle(offset, node1Node2);
 
                                 if (deltaAngle > angle)
                                 {

@@ -33,7 +33,7 @@ namespace EscapeEngine.UILogic {
         PackConfigManager packConfigManager = PackConfigManager.Instance;
         packConfigManager.SetActualPackByFullIndex(index);
         packConfigManager.SetActualIndexByFull(index);
-        GameObject promtWindowObject = ((GameObject) Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject)))) as GameObject;
+        GameObject promtWindowObject = (GameObject) Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject)));
         promtWindowObject.AddComponent<LoadingScreenController>();
         promtWindowObject.GetComponent<AlertUIController>().SetAlertState(UIMiniMenuState.state_Loading);
         GameManager.Instance.IsSecretRoom = false;

@@ -63,7 +63,7 @@ namespace EscapeEngine.UILogic {
       // With the item collected, the secret room loads behind a loading alert; otherwise the
       // collection status scene opens with this menu as its return target.
       if (GameManager.Instance.IsItemCollected) {
-        GameObject promtWindowObject = ((GameObject) Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject)))) as GameObject;
+        GameObject promtWindowObject = (GameObject) Instantiate(Resources.Load(GameConstants.AlertPrefabName, typeof(GameObject)));
         promtWindowObject.AddComponent<LoadingScreenController>();
         promtWindowObject.GetComponent<AlertUIController>().SetAlertState(UIMiniMenuState.state_Loading);
         GameManager.Instance.IsSecretRoom = true;
