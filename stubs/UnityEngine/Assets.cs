@@ -37,18 +37,18 @@ namespace UnityEngine
 			int w = 0, h = 0;
 			if (bytes.Length >= 24 && bytes[0] == 0x89 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
 			{
-				w = Big(bytes, 16, 4);
-				h = Big(bytes, 20, 4);
+				w = ReadBigEndian(bytes, 16, 4);
+				h = ReadBigEndian(bytes, 20, 4);
 			}
 			else if (bytes.Length > 3 && bytes[0] == 0xFF && bytes[1] == 0xD8)
 			{
-				for (int i = 2; i + 8 < bytes.Length && bytes[i] == 0xFF; i += 2 + Big(bytes, i + 2, 2))
+				for (int i = 2; i + 8 < bytes.Length && bytes[i] == 0xFF; i += 2 + ReadBigEndian(bytes, i + 2, 2))
 				{
 					int m = bytes[i + 1];
 					if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
 					{
-						h = Big(bytes, i + 5, 2);
-						w = Big(bytes, i + 7, 2);
+						h = ReadBigEndian(bytes, i + 5, 2);
+						w = ReadBigEndian(bytes, i + 7, 2);
 						break;
 					}
 				}
@@ -60,7 +60,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		static int Big(byte[] b, int at, int count)
+		static int ReadBigEndian(byte[] b, int at, int count)
 		{
 			int v = 0;
 			for (int i = 0; i < count; i++) v = (v << 8) | b[at + i];
@@ -72,9 +72,7 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		internal readonly byte[] bytes;
-
-		internal AssetBundle(byte[] bytes) { this.bytes = bytes; }
+		internal AssetBundle() { }
 
 		// The engine's bundle format can't be read here: no objects come out.
 		public Object[] LoadAllAssets() { return new Object[0]; }

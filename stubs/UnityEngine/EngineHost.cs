@@ -51,20 +51,20 @@ namespace UnityEngine
 							found.Add(m);
 				methods[(c.GetType(), method)] = found;
 			}
-			MethodInfo none = null;
+			MethodInfo parameterless = null;
 			foreach (MethodInfo m in found)
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0)
-					none = none ?? m;
+					parameterless = parameterless ?? m;
 				else if (withArg && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg)))
 				{
 					Invoke(m, c, new[] { arg });
 					return;
 				}
 			}
-			if (none != null)
-				Invoke(none, c, null);
+			if (parameterless != null)
+				Invoke(parameterless, c, null);
 		}
 
 		static void Invoke(MethodInfo m, Component c, object[] args)

@@ -58,6 +58,6 @@ namespace UnityEngine
 			}
 		}
 
-		public AssetBundle assetBundle { get { return bytes == null ? null : new AssetBundle(data); } }
+		public AssetBundle assetBundle { get { return bytes == null ? null : new AssetBundle(); } }
 	}
 }

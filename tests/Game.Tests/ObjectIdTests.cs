@@ -29,7 +29,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IdsStayPerObjectDropDestroyedOnesAndMendDuplicates()
+		public void IdsStayPerObjectDropDestroyedOnesAndReassignDuplicates()
 		{
 			GameObject a = Make<TouchTonnelObject>("A").gameObject, b = Make<TouchTonnelObject>("B").gameObject;
 			int idA = new GOID(a).ID, idB = new GOID(b).ID;

@@ -48,7 +48,7 @@ namespace Game.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public void DownloadedPromotionIsSavedAndShown(bool allImages)
+		public void DownloadedPromotionIsSavedAndShownOnlyWhenEveryImageLoads(bool allImages)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -90,7 +90,7 @@ namespace Game.Tests
 				int raised = 0;
 				PromotionManager.OnReceivedMoreGamesFirstFeatureInfoEvent += i => raised++;
 				PromotionManager.OnReceivedMoreGamesSecondFeatureInfoEvent += i => raised++;
-				GameManager manager = GameManager.Instance;
+				_ = GameManager.Instance;
 				LoadCustomPromo promo = Banner(FeatureType.MainMenuFeature, out UILabel label, out UITexture texture);
 				Assert.Equal("More games", label.text);
 				for (int i = 0; i < 1000 && GameObject.Find("WWWLoading") != null; i++)

@@ -113,7 +113,7 @@ namespace Game.Tests
 		[Fact]
 		public void AndroidBackReturnsToTheMenuThatOpenedWalkthroughs()
 		{
-			WalkthroughsMenuController menu = Menu(false);
+			Menu(false);
 			GameManager.Instance.lastTransition[TransitionMenuType.transition_Walkthroughs] = "BonusMenu";
 			EngineHost.PressKey(KeyCode.Escape);
 			Frames(1);
